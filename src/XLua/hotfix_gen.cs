@@ -1,0 +1,46 @@
+using XLua;
+
+namespace XLua
+{
+    /// <summary>
+    /// Hotfix delegate signatures. The parameter and return shapes must stay exactly as declared,
+    /// because hotfixed methods are bound by matching signature.
+    /// </summary>
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate0(object p0);
+    [HotfixDelegate]
+    public delegate int __Gen_Hotfix_Delegate1(object p0, int p1, int p2);
+    [HotfixDelegate]
+    public delegate UnityEngine.Vector3 __Gen_Hotfix_Delegate2(object p0, UnityEngine.Vector3 p1, UnityEngine.Vector3 p2);
+    /// <summary>
+    /// out and ref parameters come back from Lua as extra return values.
+    /// </summary>
+    [HotfixDelegate]
+    public delegate int __Gen_Hotfix_Delegate3(object p0, int p1, out double p2, ref string p3);
+    [HotfixDelegate]
+    public delegate int __Gen_Hotfix_Delegate4(object p0, int p1, out double p2, ref string p3, object p4);
+    [HotfixDelegate]
+    public delegate UnityEngine.GameObject __Gen_Hotfix_Delegate5(StructTest p0, int p1, object p2);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate6(StructTest p0, object p1);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate7(XLua.LuaTable p0, object p1);
+    [HotfixDelegate]
+    public delegate int __Gen_Hotfix_Delegate8(XLua.LuaTable p0);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate9(XLua.LuaTable p0, int p1);
+    [HotfixDelegate]
+    public delegate int __Gen_Hotfix_Delegate10(XLua.LuaTable p0, object p1);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate11(XLua.LuaTable p0, object p1, int p2);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate12(XLua.LuaTable p0);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate13(int p0, int p1);
+    [HotfixDelegate]
+    public delegate void __Gen_Hotfix_Delegate14(object p0, int p1, int p2);
+    [HotfixDelegate]
+    public delegate XLua.LuaTable __Gen_Hotfix_Delegate15(object p0);
+    [HotfixDelegate]
+    public delegate XLua.LuaTable __Gen_Hotfix_Delegate16(object p0, int p1, int p2);
+}
