@@ -37,7 +37,7 @@ public class OMA01root : MonoBehaviour
         canvas_height = FindObjectOfType<CanvasScaler>().referenceResolution.y;
         screen_ratio = (float)Screen.width / (float)Screen.height;
         // Anything wider than 4:3 counts as a wide screen.
-        is_width = screen_ratio > 1.3333f;
+        is_width = screen_ratio > 4f / 3f;
         canvas_width = screen_ratio * canvas_height;
         color_sel = Color.white;
         // Extra width beyond a 1.3 ratio, scaled to 15%: 1365 - 998.4 is about 367, so about 55
