@@ -37,11 +37,7 @@ public class OMAG01S1 : MonoBehaviour
         ADControl.getInstance().IsCanShowRest = true;
         ADControl.getInstance().IsShow = false;
         is_restart = false;
-    }
-
-    // Use this for initialization
-    void Start()
-    {
+        QiQiaoBanDragItem.sum = 0;
         // On wide screens the left pieces move left and the right pieces move right by 25% of the
         // width beyond a 1.3 ratio.
         if (OMA01root.is_width)
@@ -56,7 +52,11 @@ public class OMAG01S1 : MonoBehaviour
                 list_item_right[i].transform.localPosition += Vector3.right * f;
             }
         }
-        
+    }
+
+    // Use this for initialization
+    void Start()
+    {
         // Modulo keeps the index inside the list however many rounds have been played.
         list_gbs[index_cur % list_gbs.Count].SetActive(true);
         OMA01AudioList.ads.PlayOneShot(OMA01AudioList.clips[1], OMA01root.GetComBtnVolumn());

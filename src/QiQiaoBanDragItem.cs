@@ -37,7 +37,8 @@ IEndDragHandler
     private Vector3 velf3 = Vector3.zero;
 
     /// <summary>
-    /// Static, so all pieces share one count of placed pieces. Only Reset sets it back to zero.
+    /// Static, so all pieces share one count of placed pieces. Reset and OMAG01S1.Awake set it back
+    /// to zero.
     /// </summary>
     public static int sum = 0;
     private int sum_max = 7;
@@ -57,7 +58,6 @@ IEndDragHandler
         my_collider = GetComponent<PolygonCollider2D>();
         my_collider.isTrigger = true;
         my_rid = GetComponent<Rigidbody2D>();
-        pos_default = MyTransform.localPosition;
         scale_default = MyTransform.localScale;
         euler_default = MyTransform.localEulerAngles;
         sum_max = 7;
@@ -68,7 +68,8 @@ IEndDragHandler
 
     void Start()
     {
-        
+        // Taken after every Awake, so it includes the wide-screen shift from OMAG01S1.
+        pos_default = MyTransform.localPosition;
     }
 
     void Update()
