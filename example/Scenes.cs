@@ -1,26 +1,27 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// Builds in code each scene the game loads, as its scene file would hold it, with blank
-/// placeholders for art and sound, and registers them with the engine stand-in.
+/// placeholders for art and sound, and registers them with the stand-in's SceneManager.
 /// </summary>
 public static class Scenes
 {
-    public static readonly string[] pieces = { "big_a", "big_b", "middle", "small_a", "small_b", "square", "parallel" };
-    public static readonly string[] shapes = { "circle", "square", "triangle" };
+    static readonly string[] pieces = { "big_a", "big_b", "middle", "small_a", "small_b", "square", "parallel" };
+    static readonly string[] shapes = { "circle", "square", "triangle" };
 
     /// <summary>Resets the engine stand-in and registers every scene.</summary>
     public static void Register()
     {
         Player.Reset();
-        Player.scenes[OMA01root.level_home] = Home;
-        Player.scenes[OMA01root.level_load] = () => Make("load", Common(), 0, 0).AddComponent<OMA01Load>();
-        Player.scenes[OMA01root.level_qqb] = Tangram;
-        Player.scenes[OMA01root.level_zxt] = Shapes;
-        Player.scenes[OMA01root.level_hx] = Trace;
-        Player.scenes["paint"] = Paint;
+        SceneManager.builders[OMA01root.level_home] = Home;
+        SceneManager.builders[OMA01root.level_load] = () => Make("load", Common(), 0, 0).AddComponent<OMA01Load>();
+        SceneManager.builders[OMA01root.level_qqb] = Tangram;
+        SceneManager.builders[OMA01root.level_zxt] = Shapes;
+        SceneManager.builders[OMA01root.level_hx] = Trace;
+        SceneManager.builders["paint"] = Paint;
     }
 
     /// <summary>The camera, the canvas, "root" and the clip list that every scene holds; returns the canvas.</summary>

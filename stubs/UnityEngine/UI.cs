@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, not Unity itself: the UI, event-system, scene-management and
 // scripting types that the game's scripts name.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -77,6 +78,9 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
+        /// <summary>Builders by scene name: the host registers one for each scene the game loads.</summary>
+        public static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+
         /// <summary>Loads at the end of the frame, through the builder the host registered.</summary>
         public static void LoadScene(string sceneName) => Player.pending = sceneName;
         public static Scene GetActiveScene() => new Scene { name = Player.active };
