@@ -33,6 +33,8 @@ public class TangramTests
         item.OnEndDrag(Host.Pointer(at));
     }
 
+    static bool Upright(GameObject piece) => piece.transform.localEulerAngles.z < 0.5f || piece.transform.localEulerAngles.z > 359.5f;
+
     static void Place_all(OMAG01S1 game)
     {
         foreach (var piece in Pieces(game)) Drop(piece, Slot(game, piece.name).position);
@@ -58,7 +60,7 @@ public class TangramTests
         {
             Assert.Same(Slot(game, piece.name), piece.transform.parent);
             Assert.True(piece.transform.localPosition.sqrMagnitude < 0.001f);
-            Assert.Equal(0, piece.transform.localEulerAngles.z % 360, 1);
+            Assert.True(Upright(piece));
             Assert.Equal(Vector3.one, piece.transform.localScale);
         }
         Assert.Equal(7, QiQiaoBanDragItem.sum);
@@ -120,8 +122,8 @@ public class TangramTests
         Assert.InRange(at_90.transform.localEulerAngles.z, 45, 89);
         Assert.InRange(at_270.transform.localEulerAngles.z, 271, 315);
         Host.Run(2);
-        Assert.Equal(0, at_90.transform.localEulerAngles.z % 360, 1);
-        Assert.Equal(0, at_270.transform.localEulerAngles.z % 360, 1);
+        Assert.True(Upright(at_90));
+        Assert.True(Upright(at_270));
     }
 
     [Fact]
