@@ -29,6 +29,19 @@ public static class Host
 
     public static void Touch(Vector2 at, TouchPhase phase) => Input.touches = new[] { new Touch { position = at, phase = phase } };
 
+    /// <summary>One touch a frame through the canvas points at height 0, then the finger lifts.</summary>
+    public static void Stroke(params float[] xs)
+    {
+        var canvas = UnityEngine.Object.FindObjectOfType<Canvas>().transform;
+        for (int i = 0; i < xs.Length; i++)
+        {
+            Touch(ScreenPoint(canvas.TransformPoint(new Vector3(xs[i], 0))), i == 0 ? TouchPhase.Began : TouchPhase.Moved);
+            Player.Step(dt);
+        }
+        Input.touches = new Touch[0];
+        Player.Step(dt);
+    }
+
     public static PointerEventData Pointer(Vector2 at) => new PointerEventData { position = at, pressEventCamera = Camera.main };
 
     /// <summary>Active objects under the canvas, in hierarchy order.</summary>
@@ -71,15 +84,8 @@ public static class Program
     {
         Host.Open("paint");
         Player.Step(Host.dt);
-        var canvas = UnityEngine.Object.FindObjectOfType<Canvas>().transform;
-        for (int x = -150; x <= 150; x += 30)
-        {
-            Host.Touch(Host.ScreenPoint(canvas.TransformPoint(new Vector3(x, 0))), x == -150 ? TouchPhase.Began : TouchPhase.Moved);
-            Player.Step(Host.dt);
-        }
-        Input.touches = new Touch[0];
-        Player.Step(Host.dt);
-        foreach (var painter in canvas.GetComponentsInChildren<PainterImageSprite>())
+        Host.Stroke(Enumerable.Range(0, 11).Select(i => -150f + 30 * i).ToArray());
+        foreach (var painter in UnityEngine.Object.FindObjectOfType<Canvas>().GetComponentsInChildren<PainterImageSprite>())
             Console.WriteLine(painter.name + ": " + painter.GetComponent<Image>().sprite.texture.GetPixels(0, 0, 200, 200).Count(c => c.Equals(OMA01root.color_sel))
                 + " texels painted");
     }

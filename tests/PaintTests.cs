@@ -17,21 +17,6 @@ public class PaintTests
         return UnityEngine.Object.FindObjectOfType<Canvas>().GetComponentsInChildren<PainterImageSprite>();
     }
 
-    static Vector2 Screen_at(float x, float y) =>
-        Host.ScreenPoint(UnityEngine.Object.FindObjectOfType<Canvas>().transform.TransformPoint(new Vector3(x, y)));
-
-    /// <summary>One touch a frame through the canvas points at height 0, then the finger lifts.</summary>
-    static void Stroke(params float[] xs)
-    {
-        for (int i = 0; i < xs.Length; i++)
-        {
-            Host.Touch(Screen_at(xs[i], 0), i == 0 ? TouchPhase.Began : TouchPhase.Moved);
-            Player.Step(Host.dt);
-        }
-        Input.touches = new Touch[0];
-        Player.Step(Host.dt);
-    }
-
     static Color Texel(PainterImageSprite picture, float x, float y) =>
         picture.GetComponent<Image>().sprite.texture.GetPixels((int)(x - picture.transform.localPosition.x) + 100, (int)y + 100, 1, 1)[0];
 
@@ -41,7 +26,7 @@ public class PaintTests
     public void A_stroke_paints_a_soft_round_brush_on_the_topmost_picture_only()
     {
         var pictures = Open();
-        Stroke(0, 25, 50, 75, 100);
+        Host.Stroke(0, 25, 50, 75, 100);
         Assert.Equal(0, Painted(pictures[0]));
         Assert.Equal(red, Texel(pictures[1], 50, 0));
         Assert.Equal(red, Texel(pictures[1], 50, 30));
@@ -56,7 +41,7 @@ public class PaintTests
     public void A_fast_stroke_leaves_no_gap_and_transparent_texels_keep_their_alpha()
     {
         var pictures = Open();
-        Stroke(-10, 130);
+        Host.Stroke(-10, 130);
         for (int x = -10; x <= 130; x++) Assert.Equal(red, Texel(pictures[1], x, 0));
         Assert.Equal(new Color(1, 0, 0, 0), Texel(pictures[1], 150, 0));
     }
@@ -65,11 +50,11 @@ public class PaintTests
     public void A_touch_off_the_pictures_paints_nothing_and_lifting_ends_the_stroke()
     {
         var pictures = Open();
-        Stroke(-300, -260, -230);
+        Host.Stroke(-300, -260, -230);
         Assert.All(pictures, p => Assert.Equal(0, Painted(p)));
 
-        Stroke(0);
-        Stroke(120);
+        Host.Stroke(0);
+        Host.Stroke(120);
         Assert.Equal(red, Texel(pictures[1], 0, 0));
         Assert.Equal(red, Texel(pictures[1], 120, 0));
         Assert.NotEqual(red, Texel(pictures[1], 60, 0));
