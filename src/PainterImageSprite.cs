@@ -133,13 +133,14 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
 
         tex2d = GetComponent<Image>().sprite.texture;
 
-        painting_tex2d = new Texture2D(tex2d.width, tex2d.height, TextureFormat.ARGB32, false);
+        painting_tex2d = tex2d;
 
         // Without the backup flag the sprite's own texture is painted directly, so strokes change
-        // that texture asset.
-        if (!is_back_up)
+        // that texture asset; with it a copy is painted and shown instead.
+        if (is_back_up)
         {
-            painting_tex2d = tex2d;
+            painting_tex2d = new Texture2D(tex2d.width, tex2d.height, TextureFormat.ARGB32, false);
+            GetComponent<Image>().sprite = Sprite.Create(painting_tex2d, GetComponent<Image>().sprite.rect, new Vector2(0.5f, 0.5f));
         }
 
         width = (int)rect.rect.width;
@@ -200,8 +201,8 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
         myColors = tex2d.GetPixels(0, 0, width, height);
 
         // 渲染到图片中
-        tex2d.SetPixels(myColors);
-        tex2d.Apply();
+        painting_tex2d.SetPixels(0, 0, width, height, myColors);
+        painting_tex2d.Apply();
 
         for (int i = 0; i < myColors.Length; i++)
         {
@@ -504,8 +505,8 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
                         myColors[list_index_tp[i]].a = list_a_transport[i];
                     }
 
-                    tex2d.SetPixels(myColors);
-                    tex2d.Apply();
+                    painting_tex2d.SetPixels(0, 0, width, height, myColors);
+                    painting_tex2d.Apply();
 
                     vec_dir_last = vec_dir;
 

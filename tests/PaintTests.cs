@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -8,9 +9,12 @@ public class PaintTests
     static readonly Color red = new Color(1, 0, 0, 1);
 
     /// <summary>The two pictures, bottom one first; picture_0 spans canvas x -160 to 40, picture_1 -40 to 160.</summary>
-    static PainterImageSprite[] Open()
+    /// <summary>Opens the paint scene; then_set changes it as a scene would, before it wakes.</summary>
+    static PainterImageSprite[] Open(System.Action then_set = null)
     {
         Scenes.Register();
+        var build = SceneManager.builders["paint"];
+        SceneManager.builders["paint"] = () => { build(); then_set?.Invoke(); };
         Host.Open("paint");
         Player.Step(Host.dt);
         OMA01root.color_sel = red;
@@ -44,6 +48,25 @@ public class PaintTests
         Host.Stroke(-10, 130);
         for (int x = -10; x <= 130; x++) Assert.Equal(red, Texel(pictures[1], x, 0));
         Assert.Equal(new Color(1, 0, 0, 0), Texel(pictures[1], 150, 0));
+    }
+
+    [Fact]
+    public void A_backed_up_picture_on_a_larger_texture_paints_a_shown_copy_and_keeps_its_texture()
+    {
+        var original = new Texture2D(256, 256);
+        var pictures = Open(() =>
+        {
+            var top = UnityEngine.Object.FindObjectOfType<Canvas>().GetComponentsInChildren<PainterImageSprite>()[1];
+            var image = top.GetComponent<Image>();
+            original.SetPixels(0, 0, 200, 200, image.sprite.texture.GetPixels(0, 0, 200, 200));
+            image.sprite = Sprite.Create(original, new Rect(0, 0, 200, 200), new Vector2(0.5f, 0.5f));
+            top.is_back_up = true;
+        });
+        Host.Stroke(50, 100);
+        Assert.NotSame(original, pictures[1].GetComponent<Image>().sprite.texture);
+        Assert.Equal(red, Texel(pictures[1], 50, 0));
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), Texel(pictures[1], 50, 42));
+        Assert.Equal(0, original.GetPixels(0, 0, 256, 256).Count(c => c.Equals(red)));
     }
 
     [Fact]

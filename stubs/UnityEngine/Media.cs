@@ -58,7 +58,18 @@ namespace UnityEngine
             return block;
         }
 
-        public void SetPixels(Color[] colors) => System.Array.Copy(colors, pixels, colors.Length);
+        /// <summary>As Unity, the whole texture: an array smaller than the texture is an error.</summary>
+        public void SetPixels(Color[] colors)
+        {
+            if (colors.Length < pixels.Length) throw new System.ArgumentException("SetPixels: the array is smaller than the texture");
+            SetPixels(0, 0, width, height, colors);
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (int j = 0; j < blockHeight; j++)
+                System.Array.Copy(colors, j * blockWidth, pixels, x + (y + j) * width, blockWidth);
+        }
 
         public void Apply() { }
     }
@@ -66,7 +77,8 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
+        public Rect rect { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public class AudioClip : Object
