@@ -26,9 +26,9 @@ public class OMAG01S3DragPoint : MonoBehaviour
     {
         // Faces along the segment from the latest point to the next, only while a next point
         // exists.
-        if (list_trail_objs.Count > 0 && list_trail_objs.Count < com_trail.list_points.Count - 1)
+        if (list_trail_objs.Count > 0 && list_trail_objs.Count < com_trail.list_points.Count)
         {
-            tf_me.right = com_trail.list_points[list_trail_objs.Count + 1].transform.position - com_trail.list_points[list_trail_objs.Count].transform.position;
+            tf_me.right = com_trail.list_points[list_trail_objs.Count].transform.position - com_trail.list_points[list_trail_objs.Count - 1].transform.position;
         }
         if (list_trail_objs.Count > 0)
         {  

@@ -367,7 +367,7 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
 
             if (pimh.enabled)
             {
-                if (pimh.FindRightMe(Input.GetTouch(0).position))
+                if (pimh.FindRightMe(Input.mousePosition))
                 {
                     if (pimh == this)
                     {

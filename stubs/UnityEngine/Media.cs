@@ -23,6 +23,7 @@ namespace UnityEngine
         public static Touch[] touches = new Touch[0];
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
+        public static Vector3 mousePosition => touchCount > 0 ? (Vector3)touches[0].position : Vector3.zero;
         public static bool GetMouseButtonDown(int button) => button == 0 && touchCount > 0 && touches[0].phase == TouchPhase.Began;
         public static bool GetMouseButton(int button) => button == 0 && touchCount > 0 && touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled;
     }
