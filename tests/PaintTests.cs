@@ -8,8 +8,10 @@ public class PaintTests
 {
     static readonly Color red = new Color(1, 0, 0, 1);
 
-    /// <summary>The two pictures, bottom one first; picture_0 spans canvas x -160 to 40, picture_1 -40 to 160.</summary>
-    /// <summary>Opens the paint scene; then_set changes it as a scene would, before it wakes.</summary>
+    /// <summary>
+    /// The two pictures, bottom one first; picture_0 spans canvas x -160 to 40, picture_1 -40 to 160.
+    /// then_set changes the scene as a scene would, before it wakes.
+    /// </summary>
     static PainterImageSprite[] Open(System.Action then_set = null)
     {
         Scenes.Register();
