@@ -64,7 +64,7 @@ public class DragCS : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
 
     #region IBeginDragHandler implementation
     /// <summary>
-    /// Never set in the shown code, so it stays false and every drag handler returns at once.
+    /// Never set, so it stays false and every drag handler returns at once.
     /// </summary>
     private bool is_dragable;
 

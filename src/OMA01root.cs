@@ -35,7 +35,7 @@ public class OMA01root : MonoBehaviour
         // Canvas width is derived from the reference height and the screen ratio, e.g. 768 high at
         // 16:9 gives about 1365.
         canvas_height = FindObjectOfType<CanvasScaler>().referenceResolution.y;
-        screen_ratio = (float)Screen.width / (float)Screen.height;
+        screen_ratio = (float)Screen.width / Screen.height;
         // Anything wider than 4:3 counts as a wide screen.
         is_width = screen_ratio > 4f / 3f;
         canvas_width = screen_ratio * canvas_height;

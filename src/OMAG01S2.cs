@@ -34,7 +34,7 @@ public class OMAG01S2 : MonoBehaviour
         // Six star copies are pooled and reused in turn, one per correct pick.
         for (int i = 0; i < 6; i++)
         {
-            GameObject gb_temp = GameObject.Instantiate(gb_star) as GameObject;
+            GameObject gb_temp = GameObject.Instantiate(gb_star);
             gb_temp.transform.SetParent(gb_star.transform.parent);
             gb_temp.transform.localPosition = new Vector3(0, -220, -60);
             gb_temp.transform.localScale = Vector3.one;

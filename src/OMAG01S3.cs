@@ -20,12 +20,10 @@ public class OMAG01S3 : MonoBehaviour
     {
         ADControl.getInstance().ShowTableScreenEnum("GAME");
         list_all_random_index = new List<int>();
-        // Shuffles the trace shapes; the new OMAG01S3Trail is overwritten at once by the list
-        // element.
+        // Shuffles the trace shapes.
         for (int i = 0; i < list_com_trail.Count; i++)
         {
-            OMAG01S3Trail temp = new OMAG01S3Trail();
-            temp = list_com_trail[i];
+            OMAG01S3Trail temp = list_com_trail[i];
             int n = Random.Range(0, list_com_trail.Count);
             list_com_trail[i] = list_com_trail[n];
             list_com_trail[n] = temp;
@@ -70,7 +68,7 @@ public class OMAG01S3 : MonoBehaviour
 
     public void ReloadScene()
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene("OMA_01_GAME_3");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(OMA01root.level_hx);
     }
 
     void HideOtherSharp()

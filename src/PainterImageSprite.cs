@@ -123,7 +123,7 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
 
         // The canvas is assumed to scale by height, so its width follows the screen aspect:
         // 1920x1080 with a 1080 reference height gives a width of 1920.
-        screen_ratio = (float)Screen.width / (float)Screen.height;
+        screen_ratio = (float)Screen.width / Screen.height;
 
         canvas_width = screen_ratio * canvas_height;
 
@@ -224,7 +224,6 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
 
         for (int i = 1; i < list_com.Length; i++)
         {
-            PainterImageSprite pimh = (PainterImageSprite)list_com[i];
             var tmp = list_com[i].transform.localScale;
 
             list_com[i].transform.SetParent(list_com[0].transform.parent);
@@ -252,11 +251,11 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
             }
             else if (r == radius - 1)
             {
-                array_sin[r] = Mathf.Sin(Mathf.Acos((float)(radius - 1) / (float)radius));
+                array_sin[r] = Mathf.Sin(Mathf.Acos((float)(radius - 1) / radius));
             }
             else
             {
-                array_sin[r] = Mathf.Sin(Mathf.Acos((float)r / (float)radius));
+                array_sin[r] = Mathf.Sin(Mathf.Acos((float)r / radius));
             }
         }
     }
@@ -478,7 +477,7 @@ public class PainterImageSprite :MonoBehaviour, IDragHandler, IEndDragHandler, I
 
                     // Fills the gap between the previous and current touch with extra dabs so fast
                     // strokes stay continuous; the threshold also divides by scale squared.
-                    while (is_draw && (pos_local - pos_last).sqrMagnitude > radius * radius * spce * spce / (Mathf.Abs(base.transform.localScale.x) * Mathf.Abs(base.transform.localScale.x)))
+                    while (is_draw && (pos_local - pos_last).sqrMagnitude > radius * radius * spce * spce / (Mathf.Abs(transform.localScale.x) * Mathf.Abs(transform.localScale.x)))
                     {
                         dispos = Mathf.Sqrt((pos_last - pos_local).sqrMagnitude / vec_dir.sqrMagnitude) - 0.5f;
 

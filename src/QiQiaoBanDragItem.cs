@@ -185,7 +185,7 @@ IEndDragHandler
         if (RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas_in_parent.GetComponent<RectTransform>(),
             data.position, data.pressEventCamera, out vec_pos_drag))
         {
-            MyTransform.localPosition = (Vector3)vec_pos_drag;
+            MyTransform.localPosition = vec_pos_drag;
         }
     }
     /// <summary>
